@@ -3,14 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Server.Layer.SecureForm;
-using Welririx.UI.Server.Layer.Manager;
-using Welririx.UI.Web.Layer.SecureForm;
-using Welririx.UI.Web.Layer.Manager;
-using Welririx.UI.Business.Layer.Data;
-using Welririx.Foundation;
-using Welririx.Foundation.Collections.Generic;
-using Welririx.Foundation.Log;
 namespace Welririx.Billing
 {
     /// <summary>

@@ -2,15 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI.HtmlControls;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Business.Layer.Data;
-using Welririx.UI.Server.Layer.SecureForm;
-using Welririx.UI.Server.Layer.Manager;
-using Welririx.UI.Web.Layer.SecureForm;
-using Welririx.UI.Web.Layer.Manager;
-using Welririx.Core.Applications.AccountsReceivable;
-using Welririx.Core.Applications.Billing;
-using Welririx.Foundation;
-using Welririx.Foundation.Log;
 
 namespace Welririx.Billing
 {

@@ -2,14 +2,11 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Welririx.Utility;
 using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.Core;
-using Welririx.UI.Web.Styles;
-using Welririx.UI.Web.Themes;
 
 namespace Welririx.Billing
 {

@@ -4,15 +4,9 @@ using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Utility;
-using Welririx.Data;
-using Welririx.Core.Data;
 using System.Web;
-using Welririx.UI.Web.Styles;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Welririx.C2K;
-using Welririx.UI.Web.Themes;
 
 namespace Welririx.Billing
 {
