@@ -186,6 +186,15 @@ namespace Welririx.UI.Web.Controls
             p_objArgs = new object[] { ID };
             return Handler;
         }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            if (!IsEnabled)
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
+            }
+            base.AddAttributesToRender(writer);
+        }
     }
 
     public class Button : System.Web.UI.WebControls.Button, IEventSource
@@ -392,7 +401,7 @@ namespace Welririx.UI.Web.Controls
             Control objControl = p_objPage.FindNamed(m_sName);
             if (objControl != null)
             {
-                p_objPage.SetFocus(objControl);
+                p_objPage.AddHtml("<script>document.getElementById('" + objControl.ClientID + "').focus();</script>");
             }
         }
     }

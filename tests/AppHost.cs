@@ -9,6 +9,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
+using System.Web.Compilation;
 using System.Web.Hosting;
 using Xunit;
 
@@ -42,6 +43,18 @@ namespace Billing.Tests
                 object value = command.ExecuteScalar();
                 return value == null ? null : Convert.ToString(value);
             }
+        }
+
+        /// <summary>Calls a method of a new object of the type; "new T" arguments are new objects too.</summary>
+        public string Call(string type, string method, params object[] args)
+        {
+            HttpContext.Current = new HttpContext(new SimpleWorkerRequest("", "", new StringWriter()));
+            Func<string, object> create = name => Activator.CreateInstance(BuildManager.GetType(name, true));
+            object target = create(type);
+            object[] values = args.Select(a => a is string s && s.StartsWith("new ") ? create(s.Substring(4)) : a).ToArray();
+            object result = target.GetType().GetMethod(method).Invoke(target, values);
+            Func<object, string, object> get = (o, name) => o.GetType().GetProperty(name)?.GetValue(o);
+            return string.Join(" ", get(result, "IsSuccess"), get(result, "IsNoDataFound"), get(target, "Count"), values.FirstOrDefault());
         }
 
         private class Request : SimpleWorkerRequest
@@ -109,6 +122,23 @@ namespace Billing.Tests
             return new View(Host, Host.Send("Shell.axd", "", null)[0]);
         }
 
+        public const string Columns = "TemplateID, ArrangementType, NumberOfPayments, ArrangedPaymentAmount, Frequency, "
+            + "DueByDays, DownPaymentAmount, DownPaymentDueDays, PaymentAveraged, PaymentsOnly, PayOldestFirst, IncludeCurrent, DefaultTemplate";
+
+        /// <summary>SQL that stores templates, each given as the values of Columns.</summary>
+        public static string Templates(params string[] values)
+        {
+            return "INSERT INTO ArrangementTemplate (" + Columns + ") VALUES (" + string.Join("), (", values) + ");";
+        }
+
+        /// <summary>The stored values of the named template, in the order of Columns, or null.</summary>
+        public string Row(string name)
+        {
+            return (string)Host.Sql("SELECT " + Columns.Replace(", ", " || '|' || ") + " FROM ArrangementTemplate WHERE TemplateID = '" + name + "';");
+        }
+
+        public int Count() { return int.Parse((string)Host.Sql("SELECT count(*) FROM ArrangementTemplate;")); }
+
         public void Dispose() { Directory.Delete(root, true); }
     }
 
@@ -157,15 +187,11 @@ namespace Billing.Tests
 
         public bool Checked(string id) { return Element(id).ContainsKey("checked"); }
 
+        public bool Closed { get { return Html.Contains("window.parent.__doPostBack"); } }
+
         public bool Shown(string id) { return Regex.IsMatch(Html, "id=\"(\\w+_)?" + id + "\""); }
 
         public string Value(string id) { return Fields().TryGetValue(Element(id)["name"], out string value) ? value : null; }
-
-        public string Selected(string id)
-        {
-            Match select = Regex.Match(Html, "<select[^>]*id=\"(\\w+_)?" + id + "\".*?</select>", RegexOptions.Singleline);
-            return Attributes(Regex.Match(select.Value, "<option selected[^>]*>").Value)["value"];
-        }
 
         private Dictionary<string, string> Fields()
         {
@@ -179,7 +205,8 @@ namespace Billing.Tests
             foreach (Match select in Regex.Matches(Html, "<select\\b([^>]*)>(.*?)</select>", RegexOptions.Singleline))
             {
                 Dictionary<string, string> attributes = Attributes(select.Groups[1].Value);
-                Match option = Regex.Match(select.Groups[2].Value, "<option selected[^>]*>|<option[^>]*>");
+                Match option = Regex.Match(select.Groups[2].Value, "<option selected[^>]*>");
+                option = option.Success ? option : Regex.Match(select.Groups[2].Value, "<option[^>]*>");
                 if (!attributes.ContainsKey("disabled") && option.Success)
                     fields[attributes["name"]] = Attributes(option.Value)["value"];
             }
