@@ -103,7 +103,7 @@ namespace Welririx.UI.Web
             Page = p_objPage;
             foreach (KeyValuePair<string, string> objSwap in m_dicSwaps)
             {
-                ((UserControlContainer)FindControl(objSwap.Key)).Load(objSwap.Value);
+                ((UserControlContainer)FindControl(objSwap.Key)).LoadView(objSwap.Value);
             }
         }
 
@@ -214,7 +214,7 @@ namespace Welririx.UI.Web
             {
                 return new Result(this, 2, ResultSeverity.Error, p_sContainerID + " not found in SwapView().");
             }
-            objContainer.Load(p_sPath);
+            objContainer.LoadView(p_sPath);
             m_dicSwaps[p_sContainerID] = p_sPath;
             return Result.Success;
         }

@@ -229,7 +229,7 @@ namespace Welririx.UI.Web.Controls
     /// <summary>Holds the user control that the applet swaps in.</summary>
     public class UserControlContainer : PlaceHolder
     {
-        internal void Load(string p_sPath)
+        internal void LoadView(string p_sPath)
         {
             Controls.Clear();
             Control objView = Page.LoadControl(p_sPath);
@@ -420,15 +420,9 @@ namespace Welririx.UI.Web.Controls
         internal override void Execute(Page p_objPage)
         {
             Control objControl = p_objPage.FindNamed(m_sName);
-            LiteralControl objMessage = new LiteralControl("<span class=\"wx-msg\">" + HttpUtility.HtmlEncode(m_sMessage) + "</span>");
-            if (objControl != null)
-            {
-                objControl.Parent.Controls.AddAt(objControl.Parent.Controls.IndexOf(objControl) + 1, objMessage);
-            }
-            else
-            {
-                p_objPage.Form.Controls.Add(objMessage);
-            }
+            p_objPage.AddHtml("<span class=\"wx-msg\">" + HttpUtility.HtmlEncode(m_sMessage) + "</span>" + (objControl == null ? ""
+                : "<script>document.getElementById('" + objControl.ClientID + "').insertAdjacentElement("
+                + "'afterend', document.currentScript.previousSibling);</script>"));
         }
     }
 
