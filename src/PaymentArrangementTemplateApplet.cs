@@ -1316,8 +1316,7 @@ namespace Welririx.Billing
             {
                 // A positive key means an existing template. It is loaded by key, Save is hidden,
                 // and Edit stays visible only with access right 42881.
-                if (objArrangementTemplate.ArrangementTemplateKey > 0 &&
-                   objArrangementTemplate.ArrangementTemplateKey != 0x0001)
+                if (objArrangementTemplate.ArrangementTemplateKey > 0)
                 {
                     objResult += SetNavigationBarButtonProperty(m_SAVEButton,
                                     false);

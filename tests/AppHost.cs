@@ -191,7 +191,14 @@ namespace Billing.Tests
 
         public bool Shown(string id) { return Regex.IsMatch(Html, "id=\"(\\w+_)?" + id + "\""); }
 
-        public string Value(string id) { return Fields().TryGetValue(Element(id)["name"], out string value) ? value : null; }
+        /// <summary>The value an input shows, or the selected option of a list.</summary>
+        public string Value(string id)
+        {
+            Match select = Regex.Match(Html, "<select[^>]*id=\"(\\w+_)?" + id + "\"[^>]*>(.*?)</select>", RegexOptions.Singleline);
+            if (select.Success)
+                return Attributes(Regex.Match(select.Groups[2].Value, "<option selected[^>]*>").Value)["value"];
+            return Element(id).TryGetValue("value", out string value) ? value : "";
+        }
 
         private Dictionary<string, string> Fields()
         {
