@@ -126,9 +126,10 @@ namespace Welririx.UI.Web
                 m_objOnAnswer = null;
                 return objResult + objOnAnswer(p_sArgument);
             }
-            IEventSource objSource = Find(Page, c => c.UniqueID == p_sTarget) as IEventSource;
-            object[] objArgs = null;
-            string sHandler = objSource == null ? null : objSource.GetHandler(p_sArgument, out objArgs);
+            Control objSource = Find(Page, c => c.UniqueID == p_sTarget);
+            object[] objArgs = { objSource?.ID };
+            string sHandler = objSource is Grid ? ((Grid)objSource).GetHandler(p_sArgument, out objArgs)
+                : (objSource as IEventSource)?.Handler;
             if (!string.IsNullOrEmpty(sHandler))
             {
                 MethodInfo objMethod = GetType().GetMethod(sHandler);

@@ -22,10 +22,10 @@ namespace Welririx.UI.Web.Controls
         string DataField { get; }
     }
 
-    /// <summary>A control whose postback calls the applet method it names in markup.</summary>
+    /// <summary>A control whose postback calls the applet method it names in markup, with its ID.</summary>
     internal interface IEventSource
     {
-        string GetHandler(string p_sArgument, out object[] p_objArgs);
+        string Handler { get; }
     }
 
     public class Page : System.Web.UI.Page
@@ -121,12 +121,6 @@ namespace Welririx.UI.Web.Controls
         public string Handler { get { return m_sHandler; } set { m_sHandler = value; AutoPostBack = true; } }
 
         object IValueControl.Value { get { return Checked; } set { Checked = (bool)value; } }
-
-        string IEventSource.GetHandler(string p_sArgument, out object[] p_objArgs)
-        {
-            p_objArgs = new object[] { ID };
-            return Handler;
-        }
     }
 
     public class RadioButton : System.Web.UI.WebControls.RadioButton, IBoundControl, IEventSource
@@ -138,12 +132,6 @@ namespace Welririx.UI.Web.Controls
         public string Handler { get { return m_sHandler; } set { m_sHandler = value; AutoPostBack = true; } }
 
         object IValueControl.Value { get { return Checked; } set { Checked = (bool)value; } }
-
-        string IEventSource.GetHandler(string p_sArgument, out object[] p_objArgs)
-        {
-            p_objArgs = new object[] { ID };
-            return Handler;
-        }
     }
 
     public class DropDownItem
@@ -181,12 +169,6 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        string IEventSource.GetHandler(string p_sArgument, out object[] p_objArgs)
-        {
-            p_objArgs = new object[] { ID };
-            return Handler;
-        }
-
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             if (!IsEnabled)
@@ -205,12 +187,6 @@ namespace Welririx.UI.Web.Controls
         }
 
         public string Handler { get; set; }
-
-        string IEventSource.GetHandler(string p_sArgument, out object[] p_objArgs)
-        {
-            p_objArgs = new object[] { ID };
-            return Handler;
-        }
     }
 
     public class Label : System.Web.UI.WebControls.Label
@@ -272,7 +248,7 @@ namespace Welririx.UI.Web.Controls
     }
 
     /// <summary>Rows of the collection held in CompList under ComponentID, one column per GridColumn.</summary>
-    public class Grid : Control, IValueControl, IEventSource
+    public class Grid : Control, IValueControl
     {
         internal object[] DeletedKeys = new object[0];
 
@@ -308,7 +284,8 @@ namespace Welririx.UI.Web.Controls
             Rows = objRows;
         }
 
-        string IEventSource.GetHandler(string p_sArgument, out object[] p_objArgs)
+        /// <summary>The applet method for a New, Open$key or Delete$key postback, with the key.</summary>
+        internal string GetHandler(string p_sArgument, out object[] p_objArgs)
         {
             string[] sParts = (p_sArgument ?? "").Split('$');
             p_objArgs = sParts.Skip(1).ToArray<object>();
