@@ -72,9 +72,15 @@ namespace Welririx.UI.Web
             return VirtualPathUtility.ToAbsolute(p_sUrl) + "?applet=" + m_sID;
         }
 
+        /// <summary>A new object of the type whose full name is the moniker.</summary>
+        private static object New(string p_sMoniker)
+        {
+            return Activator.CreateInstance(BuildManager.GetType(p_sMoniker, true));
+        }
+
         private static VisualApplet Create(string p_sMoniker)
         {
-            VisualApplet objApplet = (VisualApplet)Activator.CreateInstance(BuildManager.GetType(p_sMoniker, true));
+            VisualApplet objApplet = (VisualApplet)New(p_sMoniker);
             s_dicApplets[objApplet.m_sID] = objApplet;
             return objApplet;
         }
@@ -143,7 +149,7 @@ namespace Welririx.UI.Web
 
         protected IComponent NewComponent(string p_sMoniker, object p_objUser)
         {
-            IComponent objComponent = (IComponent)Activator.CreateInstance(BuildManager.GetType(p_sMoniker, true));
+            IComponent objComponent = (IComponent)New(p_sMoniker);
             objComponent.UserInfo = p_objUser as UserInfo ?? ((IComponent)p_objUser).UserInfo;
             return objComponent;
         }
