@@ -28,7 +28,7 @@ namespace Billing.Tests
             Request request = new Request(page, query, body, output);
             HttpRuntime.ProcessRequest(request);
             request.Done.WaitOne(TimeSpan.FromSeconds(60));
-            return new[] { request.Location, output.ToString() };
+            return new[] { request.Location, output.ToString(), request.Status.ToString() };
         }
 
         public object Sql(string sql)
@@ -60,15 +60,22 @@ namespace Billing.Tests
         private class Request : SimpleWorkerRequest
         {
             private readonly byte[] body;
+            private readonly string page;
             public readonly ManualResetEvent Done = new ManualResetEvent(false);
             public string Location;
+            public int Status;
 
             public Request(string page, string query, string body, TextWriter output) : base(page, query, output)
             {
                 this.body = body == null ? null : Encoding.UTF8.GetBytes(body);
+                this.page = page;
             }
 
             public override string GetHttpVerbName() { return body == null ? "GET" : "POST"; }
+
+            public override string GetFilePath() { return "/" + page; }
+
+            public override string GetPathInfo() { return ""; }
 
             public override byte[] GetPreloadedEntityBody() { return body; }
 
@@ -84,6 +91,8 @@ namespace Billing.Tests
                 if (index == HeaderLocation) Location = value;
                 base.SendKnownResponseHeader(index, value);
             }
+
+            public override void SendStatus(int code, string description) { Status = code; base.SendStatus(code, description); }
 
             public override void EndOfRequest() { Done.Set(); base.EndOfRequest(); }
         }

@@ -23,6 +23,7 @@ namespace Billing.Tests
             Assert.Matches("<title>\\s*Payment Arrangement Templates\\s*</title>", list.Html);
             Assert.Matches("Open\\$1[^>]*>1</a></td><td>.*>Monthly</a></td>", list.Html);
             Assert.Matches("Open\\$3[^>]*>3</a></td><td>.*>Weekly</a></td>", list.Html);
+            Assert.Equal("403", app.Host.Send("App_Data/Billing.db", "", null)[2]);
         }
 
         [Fact]
