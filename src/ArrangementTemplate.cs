@@ -110,13 +110,13 @@ namespace Welririx.Billing
 		{
 			using (DbConnection objConnection = BillingDatabase.Open())
 			{
-				BillingDatabase.Command(objConnection, "UPDATE ArrangementTemplate SET TemplateID = @p0, "
+				return BillingDatabase.Command(objConnection, "UPDATE ArrangementTemplate SET TemplateID = @p0, "
 					+ "ArrangementType = @p1, NumberOfPayments = @p2, ArrangedPaymentAmount = @p3, Frequency = @p4, "
 					+ "DueByDays = @p5, DownPaymentAmount = @p6, DownPaymentDueDays = @p7, PaymentAveraged = @p8, "
 					+ "PaymentsOnly = @p9, PayOldestFirst = @p10, IncludeCurrent = @p11, DefaultTemplate = @p12 "
-					+ "WHERE ArrangementTemplateKey = @p13", Values()).ExecuteNonQuery();
+					+ "WHERE ArrangementTemplateKey = @p13", Values()).ExecuteNonQuery() > 0 ? Result.Success
+					: new Result(this, 1, ResultSeverity.Error, "No arrangement template with key " + ArrangementTemplateKey + ".");
 			}
-			return Result.Success;
 		}
 
 		public Result Delete()

@@ -2,14 +2,15 @@
 // the shell that starts the first one, child applets in modal windows, the info viewer's
 // binding of component values to controls, and the applet event delegate.
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Web;
+using System.Web.Caching;
 using System.Web.Compilation;
+using System.Web.Configuration;
 using System.Web.UI;
 using Welririx.Core;
 using Welririx.Core.Business;
@@ -28,8 +29,9 @@ namespace Welririx.UI.Web
     public abstract class VisualApplet
     {
         internal const string AnswerTarget = "__wxAnswer";
-        private static readonly ConcurrentDictionary<string, VisualApplet> s_dicApplets
-            = new ConcurrentDictionary<string, VisualApplet>();
+        /// <summary>How long an applet no request uses is kept: the host's session timeout.</summary>
+        private static readonly TimeSpan s_tsKept
+            = ((SessionStateSection)WebConfigurationManager.GetSection("system.web/sessionState")).Timeout;
 
         internal readonly string m_sID = Guid.NewGuid().ToString("N");
         private readonly Dictionary<string, object> m_dicState = new Dictionary<string, object>();
@@ -81,7 +83,7 @@ namespace Welririx.UI.Web
         private static VisualApplet Create(string p_sMoniker)
         {
             VisualApplet objApplet = (VisualApplet)New(p_sMoniker);
-            s_dicApplets[objApplet.m_sID] = objApplet;
+            HttpRuntime.Cache.Insert(objApplet.m_sID, objApplet, null, Cache.NoAbsoluteExpiration, s_tsKept);
             return objApplet;
         }
 
@@ -99,8 +101,7 @@ namespace Welririx.UI.Web
 
         internal static VisualApplet Find(string p_sID)
         {
-            VisualApplet objApplet;
-            return p_sID != null && s_dicApplets.TryGetValue(p_sID, out objApplet) ? objApplet : null;
+            return p_sID == null ? null : HttpRuntime.Cache.Get(p_sID) as VisualApplet;
         }
 
         /// <summary>Joins the request's page, putting back the panels swapped in earlier.</summary>
@@ -132,7 +133,7 @@ namespace Welririx.UI.Web
                 m_objOnAnswer = null;
                 return objResult + objOnAnswer(p_sArgument);
             }
-            Control objSource = Find(Page, c => c.UniqueID == p_sTarget);
+            Control objSource = Find(Page, c => c.UniqueID == p_sTarget && c.Visible);
             object[] objArgs = { objSource?.ID };
             string sHandler = objSource is Grid ? ((Grid)objSource).GetHandler(p_sArgument, out objArgs)
                 : (objSource as IEventSource)?.Handler;
@@ -183,8 +184,7 @@ namespace Welririx.UI.Web
             {
                 CleanUpStateSettings();
             }
-            VisualApplet objApplet;
-            s_dicApplets.TryRemove(m_sID, out objApplet);
+            HttpRuntime.Cache.Remove(m_sID);
             m_bClosed = true;
             if (m_objParent != null)
             {

@@ -95,6 +95,9 @@ namespace Billing.Tests
             Assert.Equal("Platinum|2|0|99|3|0|50.25|10|0|0|1|1|0", app.Row("Platinum"));
             Assert.Equal(5, app.Count());
             Assert.Contains(">Platinum</a></td>", list.Post("").Html);
+            window = Open(app, 2, out _).Post("btnEdit");
+            app.Host.Sql("DELETE FROM ArrangementTemplate WHERE ArrangementTemplateKey = 2;");
+            Assert.False(window.Post("btnSave").Closed);
         }
     }
 }
