@@ -83,7 +83,8 @@ namespace Welririx.UI.Web
         private static VisualApplet Create(string p_sMoniker)
         {
             VisualApplet objApplet = (VisualApplet)New(p_sMoniker);
-            HttpRuntime.Cache.Insert(objApplet.m_sID, objApplet, null, Cache.NoAbsoluteExpiration, s_tsKept);
+            HttpRuntime.Cache.Insert(objApplet.m_sID, objApplet, null, Cache.NoAbsoluteExpiration, s_tsKept,
+                CacheItemPriority.NotRemovable, null);
             return objApplet;
         }
 
