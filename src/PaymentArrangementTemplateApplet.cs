@@ -345,7 +345,7 @@ namespace Welririx.Billing
                 {
                     // Without the template component in CompList, every later handler reports "not
                     // found".
-                    objResult += new Result(this, 0x0001,
+                    objResult += new Result(this, AppletResultCodes.NULLComponent,
                     ResultSeverity.Error, m_ARRANGEMENTTEMPLATE +
 					" not found in SetDefaultValues()." );
                 }
@@ -384,7 +384,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0000, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
 				m_ARRANGEMENTTEMPLATE + " not found in InitView().");
             }
             if (objResult.IsSuccess)
@@ -466,7 +466,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0001, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error,
 				"Null Payment Arrangement object in OnClickPaymentOnly().");
             }
             return objResult;
@@ -567,7 +567,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0000, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
                 m_ARRANGEMENTTEMPLATE + " not found in OnArrangementTypeWarning().");
             }
             return objResult;
@@ -593,7 +593,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0001, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error,
 					"Null PaymentsFrequency in " +
 					"OnSelectPaymentsFrequency().");
             }
@@ -618,7 +618,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0001, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error,
 					"Null PaymentsFrequency in " +
 					"OnSelectPaymentAmountFrequency().");
             }
@@ -669,7 +669,7 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    objResult += new Result(this, 0x0000, ResultSeverity.Error,
+                    objResult += new Result(this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
 					m_ARRANGEMENTTEMPLATE + " not found in " +
 					"OnSelectPayments().");
                 }
@@ -767,7 +767,7 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    objResult += new Result(this, 0x0000, ResultSeverity.Error,
+                    objResult += new Result(this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
 					m_ARRANGEMENTTEMPLATE + " not found in " +
 					"OnSelectPaymentAmount().");
                 }
@@ -802,7 +802,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0000, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
 				m_ARRANGEMENTTEMPLATE + 
 				" not found in OnSelectFullAmountDueBy().");
             }
@@ -873,7 +873,7 @@ namespace Welririx.Billing
             else
             {
                 objResult = objResult + new Result(
-					this, 0x0000, ResultSeverity.Error, 
+					this, AppletResultCodes.NULLCompList, ResultSeverity.Error, 
 					m_ARRANGEMENTTEMPLATE + 
 					" not found in InfoEditButtonClicked().");
             }
@@ -951,7 +951,7 @@ namespace Welririx.Billing
                     }
                     else
                     {
-                        objResult += new Result(this, 0x0000, 
+                        objResult += new Result(this, AppletResultCodes.NULLCompList, 
 						ResultSeverity.Error, 
 						m_ARRANGEMENTTEMPLATE +
 						" not found in DefaultSaveRule().");
@@ -1060,7 +1060,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0002, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NOTFOUNDControl, ResultSeverity.Error,
                 "ddArrangementType not found in FillArrangementType().");
             }
             return objResult;
@@ -1115,7 +1115,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0000, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
 			    "ArrangementTemplates, " +
 				m_ARRANGEMENTTEMPLATE + 
 				" not found in CheckDefaultTemplate().");
@@ -1165,7 +1165,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0002, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NOTFOUNDControl, ResultSeverity.Error,
                 "ddFrequency not found in FillFrequency().");
             }
             return objResult;
@@ -1397,7 +1397,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0000, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
 					m_ARRANGEMENTTEMPLATE + 
 					" not found in RenderArrangementTemplate().");
             }
@@ -1514,7 +1514,7 @@ namespace Welririx.Billing
                         }
                         else
                         {
-                            objResult += new Result(this, 0x0002, 
+                            objResult += new Result(this, AppletResultCodes.NOTFOUNDControl, 
 							ResultSeverity.Error,
 							"Frequency Drop Down not found in" +
 							" ResetFixedPeriodAndAmount().");
@@ -1547,7 +1547,7 @@ namespace Welririx.Billing
                     }
                     else
                     {
-                        objResult += new Result(this, 0x0002, 
+                        objResult += new Result(this, AppletResultCodes.NOTFOUNDControl, 
 						ResultSeverity.Error,
 						"AvgPerPeriod not found in" +
 						" ResetFixedPeriodAndAmount().");
@@ -1566,7 +1566,7 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    objResult += new Result(this, 0x0002, ResultSeverity.Error,
+                    objResult += new Result(this, AppletResultCodes.NOTFOUNDControl, ResultSeverity.Error,
 					"ddFrequency not found in" +
 					" ResetFixedPeriodAndAmount().");
                 }
@@ -1794,7 +1794,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0000, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
 				m_ARRANGEMENTTEMPLATE + 
 				" not found in SetFrequencyForFixedPeriod().");
             }
@@ -1999,7 +1999,7 @@ namespace Welririx.Billing
             else
             {
                 objResult = objResult + new Result(
-				this, 0x0000, ResultSeverity.Error,
+				this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
                 m_ARRANGEMENTTEMPLATE + 
 				" not found in SetArrangementTypeFrequency().");
             }
@@ -2076,7 +2076,7 @@ namespace Welririx.Billing
                 else
                 {
                     objResult += new Result(
-                        this, 0x0000, ResultSeverity.Error,
+                        this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
                         m_ARRANGEMENTTEMPLATE +
 						" not found in ValidateUserInput().");
                 }
@@ -2139,7 +2139,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Result(this, 0x0000, ResultSeverity.Error,
+                objResult += new Result(this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
 				m_ARRANGEMENTTEMPLATE + ", " +
 				"ArrangementTemplates" + 
 				" not found in ValidateArrangementTemplateID().");
@@ -2213,7 +2213,7 @@ namespace Welririx.Billing
             else
             {
                 objResult += new Result(
-					this, 0x0000, ResultSeverity.Error,
+					this, AppletResultCodes.NULLCompList, ResultSeverity.Error,
 					m_ARRANGEMENTTEMPLATE + 
 					" not found in ValidateFixedPeriod().");
             }
@@ -2246,7 +2246,7 @@ namespace Welririx.Billing
             else
             {
                 objResult += new Result(
-                    this, 0x0000, ResultSeverity.Error, 
+                    this, AppletResultCodes.NULLCompList, ResultSeverity.Error, 
 					"Arrangement Template" +
 					" not found in ValidateFixedAmount().");
             }

@@ -25,7 +25,7 @@ namespace Welririx.Billing
 		private const string m_PAYMENTARRANGEMENTSETUPTEMPLATETITLE =	"PAYMENTARRANGEMENTSETUPTEMPLATETITLE";
 
 		/// <summary>
-		/// Codes 0, 1 and 2 match the numbers passed to the error Results below.
+		/// Codes of the error Results below.
 		/// </summary>
 		public struct AppletResultCodes
 		{
@@ -124,7 +124,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				retValue = retValue + new Result(this, 1, ResultSeverity.Error, "Null PaymentArrangements Object in OnClickDeleteArrangementTemplate().");
+				retValue = retValue + new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, "Null PaymentArrangements Object in OnClickDeleteArrangementTemplate().");
 			}
 			return retValue;
 		}
@@ -175,7 +175,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				retValue = retValue + new Result(this, 1, ResultSeverity.Error, "Null ArrangementTemplates Object in LoadArrangementTemplateSetups().");
+				retValue = retValue + new Result(this, AppletResultCodes.NULLComponent, ResultSeverity.Error, "Null ArrangementTemplates Object in LoadArrangementTemplateSetups().");
 			}
 			return retValue;
 		}
@@ -197,7 +197,7 @@ namespace Welririx.Billing
 				}
 				else
 				{
-					retValue = retValue + new Result(this, 2, ResultSeverity.Error, "Null ArrangementTemplateSetup gridState Object in ReloadArrangementTemplateSetups().");
+					retValue = retValue + new Result(this, AppletResultCodes.NOTFOUNDControl, ResultSeverity.Error, "Null ArrangementTemplateSetup gridState Object in ReloadArrangementTemplateSetups().");
 				}
 			}		
 			return retValue;
@@ -251,7 +251,7 @@ namespace Welririx.Billing
 					}
 					else
 					{
-						retValue = retValue + new Result(this, 0, ResultSeverity.Error, "Null ArrangementTemplate Object in ValidateArrangementTemplateData().");
+						retValue = retValue + new Result(this, AppletResultCodes.NULLCompList, ResultSeverity.Error, "Null ArrangementTemplate Object in ValidateArrangementTemplateData().");
 					}
 				}
 				else
@@ -267,7 +267,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				retValue = retValue + new Result(this, 2, ResultSeverity.Error, "Null ArrangementTemplateSetup gridState Object in ValidateArrangementTemplateData().");
+				retValue = retValue + new Result(this, AppletResultCodes.NOTFOUNDControl, ResultSeverity.Error, "Null ArrangementTemplateSetup gridState Object in ValidateArrangementTemplateData().");
 			}
 			return retValue;
 		}
