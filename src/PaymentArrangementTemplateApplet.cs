@@ -561,7 +561,7 @@ namespace Welririx.Billing
                         objResult += SetDropDownDisplayProperty(
                             m_TYPEDropDown,
                             Welririx.Core.Converter.CastToString(
-                            MyArrangementType.FixedAmount)); ;
+                            MyArrangementType.FixedAmount));
                     }
                 }
             }
@@ -1496,7 +1496,7 @@ namespace Welririx.Billing
                     }
                 }
                 else if (p_objArrangementTemplate.ArrangedPaymentAmount 
-					> (decimal)NullDefault.IntDefault)
+					> NullDefault.IntDefault)
                 {
                     objResult += SetRadioButtonCheckedProperty(
 					m_PAYMENTAMOUNTRadioButton, true);
@@ -2094,7 +2094,7 @@ namespace Welririx.Billing
             Result objResult = Result.Success;
             IArrangementTemplateCollection objTemplates =
                 base.NewComponent(m_ARRANGEMENTTEMPLATESMoniker,
-                ((IComponent)base.CurrentUser).UserInfo)
+                base.CurrentUser.UserInfo)
                 as IArrangementTemplateCollection;
 
             IArrangementTemplate objArrangementTemplate =

@@ -59,7 +59,7 @@ namespace Welririx.Billing
 				IArrangementTemplateCollection componentArrangementTemplates= NewComponent(m_ARRANGEMENTTEMPLATESMoniker, CurrentUser) as IArrangementTemplateCollection;
 				if(componentArrangementTemplates != null)
 				{
-					this.CompList.Add((IComponent) componentArrangementTemplates, m_ARRANGEMENTTEMPLATESETUPS);
+					this.CompList.Add(componentArrangementTemplates, m_ARRANGEMENTTEMPLATESETUPS);
 				}
 			}			
 			return retValue;
