@@ -1099,7 +1099,7 @@ namespace Welririx.Billing
 					    // updates each one, so at most one template stays the default once this
 					    // template is saved with the flag set. The loop stops at the first failed
 					    // update, and templates already updated stay cleared.
-					    foreach (IArrangementTemplate objTemplates 
+					    foreach (IArrangementTemplate objTemplate 
 							in objArrangementTemplates)
 					    {
                             if (!objResult.IsSuccess)
@@ -1107,8 +1107,8 @@ namespace Welririx.Billing
                                 break;
                             }
 
-						    objTemplates.isDefaultTemplate = false;
-						    objResult += objTemplates.Update();
+						    objTemplate.isDefaultTemplate = false;
+						    objResult += objTemplate.Update();
 					    }
                     }
                 }
@@ -2021,8 +2021,8 @@ namespace Welririx.Billing
             Result objResult = Result.Success;
             // Writes only when the control reports a value. If the dropdown is not on the current
             // view, reading it gives null and nothing is set.
-            object obj = GetControlValueContaining(p_sFrequencyControlName);
-            if (obj != null)
+            object objFrequency = GetControlValueContaining(p_sFrequencyControlName);
+            if (objFrequency != null)
             {
                 objResult += SetControlValueContaining(p_sFrequencyControlName,
 				p_eArrangementTimeUnit);

@@ -114,7 +114,7 @@ namespace Welririx.Billing
 		/// The passed keys are ignored; the row to delete is read from the grid state's DeletedKeys
 		/// instead.
 		/// </summary>
-		public Welririx.Core.Result OnClickDeleteArrangementTemplate(params object[]p_objUpdatedArngmentTemplateKeys)
+		public Welririx.Core.Result OnClickDeleteArrangementTemplate(params object[]p_objDeletedArngmentTemplateKeys)
 		{
 			Welririx.Core.Result retValue = Welririx.Core.Result.Success;
 			IPaymentArrangementCollection componentPaymentArrangements = NewComponent(m_PAYMENTARRANGEMENTSMoniker, CurrentUser.UserInfo) as IPaymentArrangementCollection;
